@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using GameJolt.API;
 using GameJolt.API.Core;
 using GameJolt.API.Objects;
-using GameJolt.UI.Objects;
 using GameJolt.UI;
 using System;
 
