@@ -324,12 +324,14 @@ namespace Example
 			return enemy;
 		}
 
-		// TurretBase/TurretBody/BarrelBody/Canon, as EnemyMove and EnemyStable find them.
+		// TurretBase/TurretBody/BarrelBody/Canon, as EnemyMove and EnemyStable find them. The
+		// barrel starts raised: it only takes pitches between 270 and 359.
 		static void Turret (GameObject go)
 		{
 			Transform b = Obj ("TurretBase", go.transform, Vector3.zero).transform;
 			b = Obj ("TurretBody", b, new Vector3 (0, 1, 0)).transform;
 			b = Obj ("BarrelBody", b, new Vector3 (0, 0.5f, 0)).transform;
+			b.localRotation = Quaternion.Euler (-20, 0, 0);
 			Obj ("Canon", b, new Vector3 (0, 0, 4));
 		}
 
@@ -358,14 +360,14 @@ namespace Example
 			spawn.range = 400;
 			spawn.interval = 4;
 
-			EnemyMove turret = Enemy ("Turret", "Untagged", rest + f * 120 - r * 40 - u * 30, EnemyMove.EnemyType.turret, 9, 1, 1500);
+			EnemyMove turret = Enemy ("Turret", "Untagged", rest + f * 260 - r * 40 - u * 30, EnemyMove.EnemyType.turret, 9, 1, 1500);
 			turret.maxRotateSpeed = 90;
 			turret.minimumRotateTime = 0.3f;
 			turret.laser = enemyLaser;
 			Turret (turret.gameObject);
 			EnemyCollider (turret.gameObject, 3);
 
-			GameObject launcherObj = Obj ("Launcher", null, rest + f * 160 + r * 40 - u * 30);
+			GameObject launcherObj = Obj ("Launcher", null, rest + f * 280 + r * 40 - u * 30);
 			launcherObj.AddComponent<AudioSource> ();
 			launcherObj.AddComponent<AudioSource> ();
 			EnemyStable launcher = launcherObj.AddComponent<EnemyStable> ();

@@ -47,7 +47,7 @@ public class Laser : MonoBehaviour {
 			
 			Instantiate (flashHit, _transform.position, Quaternion.identity);
 
-			col.gameObject.GetComponentInParent<EnemyMove> ().Hit (3);
+			col.gameObject.SendMessageUpwards ("Hit", 3);
 		
 				break;
 

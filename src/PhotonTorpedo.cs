@@ -70,7 +70,7 @@ public class PhotonTorpedo : MonoBehaviour {
 		hit = true;
 
 		if (col.gameObject.tag == "Enemy") {
-			col.gameObject.GetComponentInParent<EnemyMove>().Hit(15);
+			col.gameObject.SendMessageUpwards("Hit", 15);
 		}
 
 
