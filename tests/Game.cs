@@ -41,10 +41,59 @@ namespace Tests
 			return GameObject.Find (name);
 		}
 
+		public static T Get<T> (string name)
+		{
+			return Find (name).GetComponent<T> ();
+		}
+
+		public static ShipMove Ship { get { return Get<ShipMove> ("Player"); } }
+
+		public static GM Gm { get { return Get<GM> ("GM"); } }
+
+		public Game SignIn (string name)
+		{
+			return Do ("click Button_SignIn", "signin " + name + " token", "wait 2.5");
+		}
+
+		// The ship is shot down: sparks, the fade, and the title with the results.
+		public Game Fail ()
+		{
+			Ship.Hit (200, true);
+			return Do ("wait 6");
+		}
+
 		// From the title through the systems check to the ship ready on the carrier.
 		public Game ToReady ()
 		{
 			return Do ("click Button_Start", "wait 12");
+		}
+
+		// Signed in with that stage saved, Continue and the jump from the carrier land there.
+		public Game ContinueAt (int stage)
+		{
+			SignIn ("Eve");
+			GameJolt.API.DataStore.Set ("stage", stage.ToString (), false, ok => { });
+			Do ("click Button_SignIn", "wait 2.5");
+			SignIn ("Eve");
+			return Do ("click Button_Continue", "wait 13.5").Jump ();
+		}
+
+		// Puts the ship there, at rest.
+		public static void Place (Vector3 position)
+		{
+			Find ("Player").transform.position = position;
+			Find ("Player").GetComponent<Rigidbody> ().velocity = Vector3.zero;
+		}
+
+		// Each fighter shot down, one a frame, then the enemy ships: the stage is cleared.
+		public Game ClearStage ()
+		{
+			foreach (string tag in new[] { "EnemyFighter", "EnemyShip" })
+				foreach (GameObject enemy in GameObject.FindGameObjectsWithTag (tag)) {
+					enemy.GetComponent<EnemyMove> ().Hit (100);
+					Do ("wait 0.02");
+				}
+			return this;
 		}
 
 		// Take-off and the jump into the next stage, then a few seconds of play.
