@@ -54,8 +54,15 @@ namespace Example
 				Engine.Step ();
 				break;
 			case "hold":
+				// hold NAME S X Y: the mouse moves evenly to X Y meanwhile, a drag.
 				Input.Hold (w [1], true);
-				Engine.Run (Number (w [2]));
+				Vector3 from = Input.mousePosition;
+				int frames = (int)Math.Round (Number (w [2]) / Engine.FixedStep);
+				for (int i = 1; i <= frames; i++) {
+					if (w.Length > 4)
+						Input.mousePosition = Vector3.Lerp (from, new Vector3 (Number (w [3]), Number (w [4]), 0), (float)i / frames);
+					Engine.Step ();
+				}
 				Input.Hold (w [1], false);
 				Engine.Step ();
 				break;

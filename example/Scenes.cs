@@ -178,7 +178,7 @@ namespace Example
 		{
 			GameObject player = Obj ("Player", null, Vector3.zero);
 			player.tag = "Player";
-			Body (player, 1, 2).isKinematic = true;
+			Body (player, 1, 1).isKinematic = true;
 			Sphere (player, 1.5f, false);
 			for (int i = 0; i < 8; i++)
 				player.AddComponent<AudioSource> ();

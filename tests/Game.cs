@@ -2,6 +2,7 @@
 using System.IO;
 using Example;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
@@ -83,6 +84,25 @@ namespace Tests
 		{
 			Find ("Player").transform.position = position;
 			Find ("Player").GetComponent<Rigidbody> ().velocity = Vector3.zero;
+		}
+
+		// Puts the ship that far from the object, facing it.
+		public static Transform Face (string name, float distance)
+		{
+			Transform target = Find (name).transform, player = Find ("Player").transform;
+			Vector3 toTarget = (target.position - player.position).normalized;
+			Place (target.position - toTarget * distance);
+			player.rotation = Quaternion.LookRotation (toTarget);
+			return target;
+		}
+
+		// The fill of the target sight over that enemy: its shield left.
+		public static Image Sight (GameObject enemy)
+		{
+			foreach (Image i in Engine.Find<Image> ())
+				if (i.GetComponent<TargetSight> () != null && i.GetComponent<TargetSight> ().target == enemy)
+					return i;
+			return null;
 		}
 
 		// Each fighter shot down, one a frame, then the enemy ships: the stage is cleared.
