@@ -345,10 +345,10 @@ namespace Example
 
 			EnemyMove fighter = Enemy ("Fighter", "EnemyFighter", Vector3.zero, EnemyMove.EnemyType.fighter, 6, 0, 1000);
 			Body (fighter.gameObject, 1, 5);
-			fighter.force = 30;
+			fighter.force = 20;
 			fighter.maxRotateSpeed = 90;
 			fighter.minimumRotateTime = 0.5f;
-			fighter.launchTime = 3;
+			fighter.launchTime = 2;
 			fighter.laser = enemyLaser;
 			fighter.missile = missile;
 			Obj ("Raycaster", fighter.transform, Vector3.zero);
