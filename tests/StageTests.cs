@@ -108,7 +108,9 @@ namespace Tests
 			g.Do ("wait 0.1");
 			Assert.Equal (GM.Gamestate.Ending, GM.state);
 			Assert.Equal (10, Game.Get<Camera> ("ExternalCamera").depth);
-			g.Do ("wait 15");
+			g.Do ("wait 3");
+			Assert.InRange (Game.Find ("Shutter0").transform.localPosition.z, 0, 0.05f);
+			g.Do ("wait 12");
 			string screen = g.Screen ();
 			Assert.Contains ("Text_Mission: MISSION ACCOMPLISHED", screen);
 			Assert.Contains ("Number_Fortress: 3", screen);
