@@ -38,7 +38,7 @@ namespace Example
 
 		public static Quaternion Heading (int stage)
 		{
-			return Quaternion.Euler (facing [stage]);
+			return Quaternion.Euler (facing [stage].x, facing [stage].y, facing [stage].z);
 		}
 
 		static GameObject Obj (string name, Transform parent, Vector3 position)

@@ -372,12 +372,12 @@ namespace UnityEngine
 
 		static readonly Assembly stubs = typeof(Engine).Assembly;
 
-		// A script's public and serialized fields; all the fields of an engine component.
+		// A script's public fields; all the fields of an engine component.
 		static void CopyFields (Component from, Component to, Dictionary<Object, Object> map)
 		{
 			for (Type t = from.GetType (); t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (t.Assembly != stubs && !f.IsPublic && f.GetCustomAttribute<SerializeField> () == null)
+					if (t.Assembly != stubs && !f.IsPublic)
 						continue;
 					if (t == typeof(MonoBehaviour) || t == typeof(Transform) && !f.Name.StartsWith ("_local"))
 						continue;
@@ -412,8 +412,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 
 		public static float deltaTime { get { return Engine.FixedStep * timeScale; } }
-
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
 	}
 
 	public class AsyncOperation : YieldInstruction
@@ -452,11 +450,6 @@ namespace UnityEngine
 			log.WriteLine (message);
 		}
 
-		public static void LogWarning (object message)
-		{
-			log.WriteLine (message);
-		}
-
 		public static void LogError (object message)
 		{
 			log.WriteLine (message);
@@ -487,11 +480,6 @@ namespace UnityEngine
 		public static int Range (int min, int max)
 		{
 			return max <= min ? min : rng.Next (min, max);
-		}
-
-		public static float Range (float min, float max)
-		{
-			return min + (max - min) * value;
 		}
 	}
 }

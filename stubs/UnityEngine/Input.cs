@@ -74,11 +74,6 @@ namespace UnityEngine
 			return Down (key.ToString ());
 		}
 
-		public static bool GetKey (KeyCode key)
-		{
-			return held.Contains (key.ToString ());
-		}
-
 		public static bool GetButton (string name)
 		{
 			return held.Contains (name);

@@ -16,25 +16,13 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3 (float x, float y) : this (x, y, 0)
-		{
-		}
-
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
-
-		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
 
-		public static Vector3 back { get { return new Vector3 (0, 0, -1); } }
-
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
 
-		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
-
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
-
-		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }
 
@@ -232,11 +220,6 @@ namespace UnityEngine
 			return AngleAxis (y, Vector3.up) * AngleAxis (x, Vector3.right) * AngleAxis (z, Vector3.forward);
 		}
 
-		public static Quaternion Euler (Vector3 e)
-		{
-			return Euler (e.x, e.y, e.z);
-		}
-
 		// Each angle in 0..360; a pitch (x) in 270..360 is the nose up.
 		public Vector3 eulerAngles {
 			get {
@@ -391,10 +374,6 @@ namespace UnityEngine
 			this.g = g;
 			this.b = b;
 			this.a = a;
-		}
-
-		public Color (float r, float g, float b) : this (r, g, b, 1)
-		{
 		}
 
 		public static Color white { get { return new Color (1, 1, 1, 1); } }

@@ -91,10 +91,6 @@ namespace UnityEngine
 		private Transform _transform;
 		public string tag = "Untagged";
 
-		public GameObject () : this ("New Game Object")
-		{
-		}
-
 		public GameObject (string name) : this (name, new Type[0])
 		{
 		}
@@ -290,11 +286,6 @@ namespace UnityEngine
 			return gameObject.GetComponentInParent<T> ();
 		}
 
-		public void SendMessage (string methodName)
-		{
-			gameObject.SendMessage (methodName);
-		}
-
 		// Called on a clone once its fields have been copied from the original.
 		internal virtual void Cloned ()
 		{
@@ -346,11 +337,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
 	{
 	}
 }

@@ -73,8 +73,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -169,8 +167,6 @@ namespace UnityEngine
 				if (dist <= maxDistance && dist < best) {
 					best = dist;
 					hitInfo.collider = c;
-					hitInfo.distance = dist;
-					hitInfo.point = origin + dir * dist;
 				}
 			}
 			return hitInfo.collider != null;

@@ -48,19 +48,15 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1;
 		public float pitch = 1;
-		public bool isPlaying { get; private set; }
 
 		public void Play ()
 		{
-			isPlaying = true;
 		}
 
 		public void Stop ()
 		{
-			isPlaying = false;
 		}
 	}
 
@@ -91,12 +87,6 @@ namespace UnityEngine
 		{
 			object v;
 			return parameters.TryGetValue (name, out v) && (bool)v;
-		}
-
-		public int GetInteger (string name)
-		{
-			object v;
-			return parameters.TryGetValue (name, out v) ? (int)v : 0;
 		}
 
 		void Set (string name, object value)

@@ -30,8 +30,6 @@ namespace UnityEngine
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse (_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -68,13 +66,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild (int i)
-		{
-			return children [i];
-		}
-
 		// A path such as "A/B/C", through inactive children too.
 		public Transform FindChild (string path)
 		{
@@ -91,11 +82,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-
-		public Transform Find (string path)
-		{
-			return FindChild (path);
 		}
 
 		public void Translate (Vector3 translation)
@@ -147,11 +133,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint (Vector3 p)
 		{
 			return Quaternion.Inverse (rotation) * (p - position);
-		}
-
-		public Vector3 InverseTransformDirection (Vector3 d)
-		{
-			return Quaternion.Inverse (rotation) * d;
 		}
 	}
 
