@@ -2,7 +2,6 @@
 // Only what the game's scripts and the host call; the frame loop itself is in Engine.cs.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {

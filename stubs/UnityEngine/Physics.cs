@@ -110,9 +110,7 @@ namespace UnityEngine
 					bool was = pairs.Contains (pair);
 					if (overlap)
 						now.Add (pair);
-					if (!was && swept)
-						events.Add ((a, b, overlap));
-					else if (was)
+					if (was || swept)
 						events.Add ((a, b, overlap));
 				}
 			HashSet<(Collider, Collider)> previous = new HashSet<(Collider, Collider)> (pairs);
