@@ -194,7 +194,6 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray ())
 				if (go.transform.parent == null && !go.keep)
 					MarkDestroyed (go);
-			objects.RemoveAll (o => o.destroyed);
 			sceneName = name;
 			building = true;
 			try {

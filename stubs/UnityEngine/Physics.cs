@@ -28,11 +28,6 @@ namespace UnityEngine
 			torque += transform.rotation * new Vector3 (x, y, z);
 		}
 
-		public void AddRelativeTorque (Vector3 t)
-		{
-			AddRelativeTorque (t.x, t.y, t.z);
-		}
-
 		// A kinematic body ignores forces and keeps the position it is given.
 		internal void Integrate (float dt)
 		{
@@ -83,8 +78,11 @@ namespace UnityEngine
 		{
 			Collider[] all = Engine.colliders.FindAll (c => c.Live).ToArray ();
 			Vector3[] before = new Vector3[all.Length];
-			for (int i = 0; i < all.Length; i++)
+			Rigidbody[] body = new Rigidbody[all.Length];
+			for (int i = 0; i < all.Length; i++) {
 				before [i] = all [i].transform.position;
+				body [i] = all [i].attachedRigidbody;
+			}
 			foreach (Rigidbody rb in Engine.bodies.ToArray ())
 				if (!rb.IsDestroyed)
 					rb.Integrate (dt);
@@ -96,8 +94,7 @@ namespace UnityEngine
 					Collider a = all [i], b = all [j];
 					if (!a.isTrigger && !b.isTrigger)
 						continue;
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (ra == null && rb == null || ra == rb)
+					if (body [i] == null && body [j] == null || body [i] == body [j])
 						continue;
 					float reach = a.Reach + b.Reach;
 					Vector3 d0 = before [i] - before [j];
