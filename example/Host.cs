@@ -34,7 +34,7 @@ namespace Example
 			return float.Parse (s, CultureInfo.InvariantCulture);
 		}
 
-		// One command: wait, press, hold, axis, mouse, click, signin or screen.
+		// One command: wait, press, hold, axis, mouse, click, signin, screen or look.
 		public void Command (string line)
 		{
 			int hash = line.IndexOf ('#');
@@ -88,10 +88,27 @@ namespace Example
 			case "screen":
 				Screen ();
 				break;
+			case "look":
+				Look (w [1]);
+				break;
 			default:
 				Console.Error.WriteLine ("unknown command: " + line);
 				break;
 			}
+		}
+
+		// The active object of that name in the 3D world: where it is, how it is turned, and its camera.
+		public void Look (string name)
+		{
+			GameObject go = GameObject.Find (name);
+			if (go == null) {
+				output.WriteLine ("{0}: none", name);
+				return;
+			}
+			output.WriteLine ("{0}: position {1} rotation {2}", name, go.transform.position, go.transform.rotation.eulerAngles);
+			Camera camera = go.GetComponent<Camera> ();
+			if (camera != null)
+				output.WriteLine ("{0}: depth {1} field of view {2} size {3}", name, camera.depth, camera.fieldOfView, camera.orthographicSize);
 		}
 
 		static string Path (Component c)

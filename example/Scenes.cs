@@ -214,6 +214,14 @@ namespace Example
 			hud.spark = Effect ("Spark", 1);
 			foreach (string gauge in new[] { "ThrustGrayPositive", "ThrustGrayNegative", "VelocityGray", "MissileGray", "EnergyColor", "ShieldColor", "NavIcon" })
 				Ui (gauge, null).AddComponent<Image> ();
+			// The scripts redraw these only on a change; they start at full shield, full torpedo
+			// charge and zero thrust, where HUDControl would draw them.
+			Image shield = GameObject.Find ("ShieldColor").GetComponent<Image> ();
+			shield.fillAmount = 0.75f;
+			shield.color = new Color (0.5f, 1, 0, 0.8f);
+			((RectTransform)GameObject.Find ("MissileGray").transform).anchoredPosition = new Vector2 (100, 0);
+			((RectTransform)GameObject.Find ("ThrustGrayPositive").transform).anchoredPosition = new Vector2 (24, 0);
+			((RectTransform)GameObject.Find ("ThrustGrayNegative").transform).anchoredPosition = new Vector2 (-75, 0);
 			Label ("LOCKED ON", Ui ("Panel_LockedCaution", null).transform, "CAUTION: LOCKED ON");
 			Label ("INCOMING", Ui ("Panel_IncomingWarning", null).transform, "WARNING: INCOMING MISSILE");
 			Ui ("EnergyLow", null).AddComponent<Animator> ();

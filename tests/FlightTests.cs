@@ -138,6 +138,7 @@ namespace Tests
 			Assert.Contains ("text  RangeText: 100", g.Screen ());
 			g.Do ("press Keypad3");
 			Assert.Equal (300, radar.orthographicSize);
+			Assert.Contains ("RaderCamera: depth 0 field of view 60 size 300", g.Look ("RaderCamera"));
 			g.Do ("click Button_Range2");
 			Assert.Equal (150, radar.orthographicSize);
 			Assert.Contains ("text  RangeText: 150", g.Screen ());
@@ -190,10 +191,10 @@ namespace Tests
 
 			Game.Ship.Hit (1, true);
 			Assert.True (Game.Get<Animator> ("UICamera").GetBool ("damaged"));
-			Assert.NotNull (Game.Find ("Spark(Clone)"));
+			Assert.Contains ("Spark(Clone): position (3000.0, 2999.9, 3000.1)", g.Look ("Spark(Clone)"));
 			g.Do ("wait 1.1");
 			Assert.False (Game.Get<Animator> ("UICamera").GetBool ("damaged"));
-			Assert.Null (Game.Find ("Spark(Clone)"));
+			Assert.StartsWith ("Spark(Clone): none", g.Look ("Spark(Clone)"));
 		}
 	}
 }

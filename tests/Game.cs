@@ -37,6 +37,14 @@ namespace Tests
 			return screen.ToString ();
 		}
 
+		// What `look NAME` prints now.
+		public string Look (string name)
+		{
+			screen.GetStringBuilder ().Clear ();
+			host.Command ("look " + name);
+			return screen.ToString ();
+		}
+
 		public static GameObject Find (string name)
 		{
 			return GameObject.Find (name);

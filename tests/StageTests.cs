@@ -36,6 +36,12 @@ namespace Tests
 			Assert.Equal ("Scene01", Application.loadedLevelName);
 			Assert.Equal (GM.Gamestate.Playing, GM.state);
 			Assert.Equal (1, Game.Gm.numberShips);
+			// The new stage's HUD starts at full shield, full charge and zero thrust.
+			string screen = g.Screen ();
+			Assert.Contains ("image ShieldColor: fill 0.75 RGBA(0.5, 1, 0, 0.8)", screen);
+			Assert.Contains ("gauge MissileGray: (100.0, 0.0)", screen);
+			Assert.Contains ("gauge ThrustGrayPositive: (24.0, 0.0)", screen);
+			Assert.Contains ("gauge ThrustGrayNegative: (-75.0, 0.0)", screen);
 			Transform player = Game.Find ("Player").transform;
 			Assert.True (Quaternion.Angle (player.rotation, Scenes.Heading (1)) < 1);
 			Assert.True (Vector3.Distance (player.position, Scenes.Rest (1)) < 100);
@@ -89,6 +95,7 @@ namespace Tests
 			Assert.Equal (GM.Gamestate.Destroyed, GM.state);
 			Assert.True (Game.Get<Animator> ("UICamera").GetBool ("damaged"));
 			Assert.NotNull (Game.Find ("Spark(Clone)"));
+			Assert.Contains ("image ShieldColor: fill 0 ", g.Screen ());
 			g.Do ("wait 5");
 			Assert.Equal ("Title", Application.loadedLevelName);
 			Assert.Contains ("Text_Mission: MISSION FAILED", g.Screen ());

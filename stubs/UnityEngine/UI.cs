@@ -34,7 +34,13 @@ namespace UnityEngine.UI
 	public class Image : Behaviour
 	{
 		public Color color = Color.white;
-		public float fillAmount = 1;
+		private float fill = 1;
+
+		// Kept within 0 to 1, as Unity's Image keeps it.
+		public float fillAmount {
+			get { return fill; }
+			set { fill = Mathf.Clamp01 (value); }
+		}
 	}
 
 	public class Button : Behaviour
