@@ -46,7 +46,7 @@ public class VisibleSensor : MonoBehaviour {
 
 	/// <summary>
 	/// Fader2.EraseAll clears the enemies left with (0, 0) as the ship leaves, which counts as no
-	/// kill.
+	/// kill. The enemy's lock on the ship, if it had one, goes with it.
 	/// </summary>
 	public void Destroyed (int category, int score) {
 		if (score > 0) {
@@ -56,6 +56,7 @@ public class VisibleSensor : MonoBehaviour {
 		if (sightObj) {
 			Destroy (sightObj);
 		}
+		GameObject.Find ("Player").GetComponent<ShipMove> ().LockedOff (transform.parent.gameObject);
 		Destroy (transform.parent.gameObject);
 	}
 

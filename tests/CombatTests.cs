@@ -141,6 +141,23 @@ namespace Tests
 			Assert.Equal (1, Game.Gm.numberShips);
 		}
 
+		// Issue 13: the caution hides once no enemy that had the ship locked is left.
+		[Fact]
+		public void ADestroyedEnemyReleasesItsLockOnTheShip ()
+		{
+			Game g = Stage1 ();
+			EnemyMove fighter = FirstFighter (g);
+			GameObject launcher = Game.Find ("Launcher");
+			Game.Ship.LockedOn (fighter.gameObject);
+			Game.Ship.LockedOn (launcher);
+			fighter.Hit (100);
+			g.Do ("wait 0.02");
+			Assert.Contains ("CAUTION: LOCKED ON", g.Screen ());
+			launcher.GetComponent<EnemyStable> ().Hit (100);
+			g.Do ("wait 0.02");
+			Assert.DoesNotContain ("CAUTION: LOCKED ON", g.Screen ());
+		}
+
 		[Fact]
 		public void EnemyTorpedoesWearDownAnAllyThenTurnOnThePlayer ()
 		{
