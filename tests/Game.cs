@@ -29,20 +29,24 @@ namespace Tests
 			return this;
 		}
 
+		// What a command prints now.
+		string Printed (string command)
+		{
+			screen.GetStringBuilder ().Clear ();
+			host.Command (command);
+			return screen.ToString ();
+		}
+
 		// What the screen shows now.
 		public string Screen ()
 		{
-			screen.GetStringBuilder ().Clear ();
-			host.Screen ();
-			return screen.ToString ();
+			return Printed ("screen");
 		}
 
 		// What `look NAME` prints now.
 		public string Look (string name)
 		{
-			screen.GetStringBuilder ().Clear ();
-			host.Command ("look " + name);
-			return screen.ToString ();
+			return Printed ("look " + name);
 		}
 
 		public static GameObject Find (string name)
