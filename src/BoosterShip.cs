@@ -79,23 +79,23 @@ public class BoosterShip : MonoBehaviour {
 				}
 				if(ShipMove.energy < ShipMove.maxEnergy){
 					ShipMove.energy += Time.deltaTime * 3000;
-					if(ShipMove.energy > ShipMove.maxEnergy){
-						ShipMove.energy = ShipMove.maxEnergy;
-						// The gate opens and seq reaches 2 only on the frame energy passes its
-						// maximum.
-						GateOpen(true);
-						Color color = new Color(0.5f, 1f, 0f, 0.8f);
-						hudcontrol.GetComponent<HUDControl>().FrontMessage(color,"ALL  SYSTEMS  GREEN\n\n", false);
-						//Clear or not?
-						if(gm.stageAccomplished){
-							// The next scene loads during take-off so it is ready when the jump
-							// ends.
-							StartCoroutine("LoadNextScene");
-						}
-						seq = 2;
-					}
-					hudcontrol.GetComponent<HUDControl>().Energy();
 				}
+				if(ShipMove.energy >= ShipMove.maxEnergy){
+					ShipMove.energy = ShipMove.maxEnergy;
+					// The gate opens and seq reaches 2 once energy is at its maximum, also when
+					// it was full on docking.
+					GateOpen(true);
+					Color color = new Color(0.5f, 1f, 0f, 0.8f);
+					hudcontrol.GetComponent<HUDControl>().FrontMessage(color,"ALL  SYSTEMS  GREEN\n\n", false);
+					//Clear or not?
+					if(gm.stageAccomplished){
+						// The next scene loads during take-off so it is ready when the jump
+						// ends.
+						StartCoroutine("LoadNextScene");
+					}
+					seq = 2;
+				}
+				hudcontrol.GetComponent<HUDControl>().Energy();
 			}
 			if(seq == 2){
 				player.GetComponent<ShipMove>().DepartingSound(seq);

@@ -84,6 +84,13 @@ namespace Tests
 			Assert.Equal (3000, GM.score [3]);
 			g.Do ("wait 7").Jump ();
 			Assert.Equal ("Scene02", Application.loadedLevelName);
+			// Docked with energy already at its maximum, the gate still opens.
+			g.ClearStage ().Do ("wait 5");
+			Game.Place (Game.Find ("Booster").transform.position);
+			g.Do ("wait 0.1");
+			ShipMove.energy = ShipMove.maxEnergy;
+			g.Do ("wait 17").Jump ();
+			Assert.Equal ("Scene03", Application.loadedLevelName);
 		}
 
 		[Fact]
