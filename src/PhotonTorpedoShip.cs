@@ -60,9 +60,9 @@ public class PhotonTorpedoShip : MonoBehaviour {
 			col.gameObject.GetComponentInParent<ShipMove>().Hit(90,true);
 		}
 		// Only a torpedo tagged "EnemyWeapon" drains an ally's shield, and the shield reduced is
-		// the target's, not the collider's.
+		// that of the ally it strikes.
 		if (col.gameObject.tag == "AllyShipBody" && tag=="EnemyWeapon"){
-			target.GetComponent<VesselAlly>().ReduceShield();
+			col.gameObject.GetComponentInParent<VesselAlly>().ReduceShield();
 		}
 	}
 	

@@ -166,6 +166,11 @@ namespace Tests
 			TorpedoLauncher launcher = Game.Get<TorpedoLauncher> ("TorpedoLauncher");
 			g.Do ("wait 7");
 			Assert.Equal (9, ally.shield);
+			// A torpedo aimed at another that strikes the ally takes from the ally's shield.
+			GameObject stray = UnityEngine.Object.Instantiate (launcher.torpedo, ally.transform.position, Quaternion.identity);
+			stray.GetComponent<PhotonTorpedoShip> ().target = Game.Find ("Player");
+			g.Do ("wait 0.1");
+			Assert.Equal (8, ally.shield);
 			ally.shield = 1;
 			g.Do ("wait 7");
 			Assert.False (ally);
