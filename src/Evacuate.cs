@@ -31,8 +31,8 @@ public class Evacuate : MonoBehaviour {
 			exCamera.transform.Translate(transform.forward*Time.deltaTime*-0.5f);
 			pivot.transform.localRotation=Quaternion.Slerp (pivot.transform.localRotation,toRot,Time.deltaTime/2);
 			if(exCamera.transform.localPosition.z<-8){			
-				// This runs every frame past the threshold, so the coroutine is started
-				// repeatedly.
+				// FortressDestroyed sets the state to Accomplished before its first wait, so it
+				// starts once.
 				GameObject.Find("HUDControl").GetComponent<HUDControl>().StartCoroutine("FortressDestroyed");
 			}
 		}

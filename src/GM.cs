@@ -66,6 +66,8 @@ public class GM : MonoBehaviour {
 	}
 	
 	void Start () {
+		ResetGame ();
+
 		if (debugging) {
 			state = Gamestate.Playing;
 
@@ -75,8 +77,6 @@ public class GM : MonoBehaviour {
 			state = Gamestate.Title;
 			stageAccomplished = true;
 		} 
-
-		ResetGame ();
 
 
 	}

@@ -40,7 +40,7 @@ public class HUDControl : MonoBehaviour {
 
 	private bool navActive;
 	private bool messageOn;
-	private bool messageRevised;
+	private int messageRevised;
 
 	private Color[] navCursorColor;
 	private GameObject[] sorted;
@@ -437,11 +437,11 @@ public class HUDControl : MonoBehaviour {
 
 	public IEnumerator LeftBottomText(string str){
 
-		// If a message is already up, the older coroutine sees messageRevised and exits without
-		// hiding. The newer one hides the text after its own 3 seconds.
+		// If a message is already up, each older coroutine takes one from messageRevised and exits
+		// without hiding. The newest one hides the text after its own 3 seconds.
 		if(messageOn == true){
 			
-			messageRevised = true;
+			messageRevised++;
 
 
 		}else{
@@ -458,14 +458,14 @@ public class HUDControl : MonoBehaviour {
 
 		yield return new WaitForSeconds (3f);
 
-		if (messageRevised == true) {
+		if (messageRevised > 0) {
 
-			messageRevised = false;
+			messageRevised--;
 			yield break;
 		} else {
 			leftBottomText.SetActive (false);
 			messageOn = false;
-			messageRevised = false;
+			messageRevised = 0;
 		}
 
 
