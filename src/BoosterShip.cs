@@ -117,7 +117,7 @@ public class BoosterShip : MonoBehaviour {
 				player.gameObject.GetComponent<Rigidbody>().AddForce(player.forward * 20000);
 				fader1.GetComponent<Fader1>().FadeOut();
 				fader2.GetComponent<Animator>().SetInteger("FadeMode", 1);
-				GameObject temp = (GameObject)Instantiate(hyperdrive, hyperdrive.transform.position, hyperdrive.transform.rotation);
+				GameObject temp = Instantiate(hyperdrive, hyperdrive.transform.position, hyperdrive.transform.rotation);
 				// The hyperdrive effect is placed 200 units ahead of the UI camera on z.
 				temp.transform.position = new Vector3(uicamera.transform.position.x, uicamera.transform.position.y, uicamera.transform.position.z + 200);
 				seq = 5;

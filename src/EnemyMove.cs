@@ -303,7 +303,7 @@ public class EnemyMove : MonoBehaviour
 				locked = false;
 				audioSource [1].Play ();//Fire
 				player.GetComponent<ShipMove> ().LockedOff (gameObject);
-				GameObject mslObj = Instantiate (missile, canon.position, quat)as GameObject;
+				GameObject mslObj = Instantiate (missile, canon.position, quat);
 				mslObj.GetComponent<Rigidbody> ().AddForce (canon.forward * 5);
 		}
 

@@ -30,7 +30,7 @@ public class SpawnPoint : MonoBehaviour {
 				count++;
 				available++;
 				// Picks a random enemy kind, an index from 0 to enkind-1.
-				GameObject spawned = (GameObject)Instantiate (enemyKind [Random.Range (0, enkind)], _transform.position, _transform.rotation);
+				GameObject spawned = Instantiate (enemyKind [Random.Range (0, enkind)], _transform.position, _transform.rotation);
 				// Strips the "(Clone)" suffix, 7 characters, so the spawned enemy keeps its prefab
 				// name.
 				spawned.name = spawned.name.Remove (spawned.name.Length - 7);
