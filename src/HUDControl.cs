@@ -85,11 +85,9 @@ public class HUDControl : MonoBehaviour {
 
 		frontText.SetActive (false);
 
-		navModeName = new string[5];
 		// navModeName, navTagName and navCursorColor share the index navMode (0..4). Index 0 means
 		// navigation off.
 		navModeName = new string[]{"NAV Off", "Enemy Fighter", "Enemy Ship/Base", "Shield Generator", "Ally Ship/Base"};
-		navTagName = new string[5];
 		navTagName = new string[]{"Off", "EnemyFighter", "EnemyShip", "ShieldGenerator", "AllyShip"};
 
 

@@ -60,7 +60,7 @@ public class Laser : MonoBehaviour {
 
 
 		default:
-				var Particle = Instantiate (flashVoid, _transform.position, Quaternion.identity);
+				Instantiate (flashVoid, _transform.position, Quaternion.identity);
 
 			
 				break;

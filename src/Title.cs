@@ -103,13 +103,10 @@ public class Title : MonoBehaviour {
 			// Saves the highest stage reached as per-user data so Continue can resume it.
 			if (gm.stage > gm.contStage && MonoSingleton<Manager>.Instance.CurrentUser != null) {
 				gm.contStage = gm.stage;
-				string str = "stage";
-				string str2 = gm.contStage.ToString();
-				bool isGlobal = false;
-				DataStore.Set(str, str2, isGlobal, new Action<bool>((bool success) =>
+				DataStore.Set("stage", gm.contStage.ToString(), false, (bool success) =>
 				{
 					Debug.Log("Data Saved!");
-				}));
+				});
 			}
 		}
 	}
