@@ -185,8 +185,8 @@ public class BoosterShip : MonoBehaviour {
 				seq = 0;
 				//clear bonus
 				if(gm.stageAccomplished && !isRefueled){
-					GM.numbers[3]++;
-					GM.score[3] += 3000 * gm.stage;
+					GM.numbers[(int)category.noRefuel]++;
+					GM.score[(int)category.noRefuel] += 3000 * gm.stage;
 					Debug.Log("No Refueling Bonus!");
 				} else {
 					isRefueled = true;

@@ -115,8 +115,8 @@ public class ShipMove : MonoBehaviour {
 		sightAnimator = GameObject.Find("OuterSight").GetComponent<Animator>();
 		UICam = GameObject.Find ("UICamera");
 		if (gm.GetComponent<GM>().debugging) {
-			energy = 20000f;
-			shield = 100f;
+			energy = maxEnergy;
+			shield = maxShield;
 			GM.state = GM.Gamestate.Playing;
 		}
 		shot = 0;
