@@ -12,8 +12,8 @@ public class Fader2 : MonoBehaviour {
 	/// Every "Enemy"-tagged object must carry VisibleSensor, or the call throws.
 	/// </summary>
 	public void EraseAll(){
-		GameObject[] EnemyMissiles = GameObject.FindGameObjectsWithTag("Enemy");
-		foreach (GameObject e in EnemyMissiles) {
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach (GameObject e in enemies) {
 			e.GetComponent<VisibleSensor> ().Destroyed (0,0);
 		}
 	}
