@@ -90,7 +90,7 @@ namespace Tests
 			Assert.NotNull (Game.Find ("EnemyMissile(Clone)"));
 		}
 
-		// Issue 3's case: the barrel only pitches up (270..359) and comes within 15 degrees.
+		// The barrel only pitches up (270..359) and comes within 15 degrees.
 		[Fact]
 		public void TurretsAndLaunchersAimFireLockAndCanBeShotDown ()
 		{
@@ -141,7 +141,7 @@ namespace Tests
 			Assert.Equal (1, Game.Gm.numberShips);
 		}
 
-		// Issue 13: the caution hides once no enemy that had the ship locked is left.
+		// The caution hides once no enemy that had the ship locked is left.
 		[Fact]
 		public void ADestroyedEnemyReleasesItsLockOnTheShip ()
 		{
