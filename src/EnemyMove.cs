@@ -97,9 +97,9 @@ public class EnemyMove : MonoBehaviour
 				switch (enemytype) {
 				case EnemyType.fighter:
 				rb.AddForce (_transform.forward * force);
-						Vector3 yourVec = transform.TransformDirection (Vector3.forward);
-						Vector3 myVec = player.transform.position - _transform.position;
-						angle = Vector3.Angle (yourVec, myVec);
+						Vector3 myVec = transform.TransformDirection (Vector3.forward);
+						Vector3 yourVec = player.transform.position - _transform.position;
+						angle = Vector3.Angle (myVec, yourVec);
 						dist = Vector3.Distance (_transform.position, player.transform.position);
 
 						// Inside 15 degrees and 50 units a fighter starts firing 80% of the time,
